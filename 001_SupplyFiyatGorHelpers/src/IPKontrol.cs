@@ -1,0 +1,25 @@
+using System.Net.NetworkInformation;
+namespace Supply.FiyatGorHelpers
+{
+    public class IPKontrol
+    {
+        public static bool PingKontrol(string ipAdresi)
+        {
+            bool sonuc = false;
+
+            Ping pingAtici = new Ping();
+            PingReply pingDonen = pingAtici.Send(ipAdresi);
+
+            if (pingDonen.Status == IPStatus.Success)
+            {
+                sonuc = true;
+            }
+            else if (pingDonen.Status == IPStatus.TimedOut)
+            {
+                sonuc = false;
+                // Ipye ulasamadı ise burası Execute edilecek.
+            }
+            return sonuc;
+        }
+    }
+}
