@@ -1,0 +1,6 @@
+CREATE TABLE Stoklar (sto_kod NVARCHAR(25) PRIMARY KEY, sto_isim NVARCHAR(50) NOT NULL, sto_resim IMAGE);
+CREATE TABLE Barkodlar (barkod NVARCHAR(50) PRIMARY KEY, sto_kod NVARCHAR(25) NOT NULL);
+CREATE TABLE Depolar (depo_no INT PRIMARY KEY, depo_adi NVARCHAR(50) NOT NULL);
+CREATE TABLE FiyatListeleri (liste_no INT PRIMARY KEY, liste_adi NVARCHAR(50) NOT NULL);
+CREATE TABLE Fiyatlar (sto_kod NVARCHAR(25) NOT NULL, liste_no INT NOT NULL, depo_no INT NOT NULL, fiyat FLOAT NOT NULL);
+CREATE TABLE DepoMiktarlari (sto_kod NVARCHAR(25) NOT NULL, depo_no INT NOT NULL, miktar FLOAT NOT NULL);
