@@ -161,15 +161,13 @@ void Run(BinaryWriter w, string sql, IEnumerable<(string, object)> parameters)
                 {
                     if (row[i] is DBNull)
                         w.Write(types[i] is 0x6D or 0x26 ? [0] : BitConverter.GetBytes(-1L));
-                    else if (types[i] == 0x6D)
+                    else if (types[i] is 0x6D or 0x26)
                     {
                         w.Write((byte)8);
-                        w.Write(Convert.ToDouble(row[i]));
-                    }
-                    else if (types[i] == 0x26)
-                    {
-                        w.Write((byte)8);
-                        w.Write(Convert.ToInt64(row[i]));
+                        if (types[i] == 0x6D)
+                            w.Write(Convert.ToDouble(row[i]));
+                        else
+                            w.Write(Convert.ToInt64(row[i]));
                     }
                     else
                     {
