@@ -7,8 +7,11 @@ namespace Supply.FiyatGorHelpers
         {
             bool sonuc = false;
 
-            Ping pingAtici = new Ping();
-            PingReply pingDonen = pingAtici.Send(ipAdresi);
+            PingReply pingDonen;
+            using (Ping pingAtici = new Ping())
+            {
+                pingDonen = pingAtici.Send(ipAdresi);
+            }
 
             if (pingDonen.Status == IPStatus.Success)
             {

@@ -29,31 +29,36 @@ namespace Supply.FiyatGorHelpers
                 StkKntrlsrgu = string.Format(ConfigurationManager.AppSettings["Stok Bilgi Sorgusu"].ToString(), Depo, Temizle(eleman.ToString()));
             }
             SqlDataReader dr = SqlHelper.ExecuteReader(StkKntrlsrgu, System.Data.CommandType.Text, null);
-            if (dr.Read())
+            try
             {
-                Image resim = null;
-                byte[] yeniResim = dr[3] as byte[];
-                if (yeniResim != null)
+                if (dr.Read())
                 {
-                    if (yeniResim.Length > 5)
+                    Image resim = null;
+                    byte[] yeniResim = dr[3] as byte[];
+                    if (yeniResim != null)
                     {
-                        using (var SourceStream = new MemoryStream())
+                        if (yeniResim.Length > 5)
                         {
+                            var SourceStream = new MemoryStream(); // Image.FromStream, resim yaşadıkça akışın açık kalmasını ister.
                             SourceStream.Write(yeniResim, 0, yeniResim.Length);
+                            SourceStream.Position = 0;
                             resim = System.Drawing.Image.FromStream(SourceStream);
                         }
-                    }
 
+                    }
+                    RdrStk = new mdlStok()
+                    {
+                        sto_kod = dr.GetString(0),
+                        sto_isim = dr.GetString(1),
+                        sto_fiyat = dr.GetDouble(2),
+                        sto_resim = resim
+                    };
                 }
-                RdrStk = new mdlStok()
-                {
-                    sto_kod = dr.GetString(0),
-                    sto_isim = dr.GetString(1),
-                    sto_fiyat = dr.GetDouble(2),
-                    sto_resim = resim
-                };
             }
-            dr.Close();
+            finally
+            {
+                dr.Close();
+            }
             return RdrStk;
         }
 
@@ -62,19 +67,25 @@ namespace Supply.FiyatGorHelpers
             List<mdlStokDetay> grd = new List<mdlStokDetay>();
             String GrdRdrk = string.Format(ConfigurationManager.AppSettings["Satış Fiyat Liste Sorgusu"].ToString(), Temizle(sto_kod));
             SqlDataReader dr = SqlHelper.ExecuteReader(GrdRdrk, System.Data.CommandType.Text, null);
-            while (dr.Read())
+            try
             {
-                grd.Add(new mdlStokDetay()
+                while (dr.Read())
                 {
-                    sto_kod = dr.GetString(0),
-                    sto_isim = dr.GetString(1),
-                    sto_fiyat = dr.GetDouble(2),
-                    sto_depo = dr.GetString(3),
-                    sto_fiyat_ismi = dr.GetString(4),
-                    sto_depomiktar = dr.GetDouble(5),
-                });
+                    grd.Add(new mdlStokDetay()
+                    {
+                        sto_kod = dr.GetString(0),
+                        sto_isim = dr.GetString(1),
+                        sto_fiyat = dr.GetDouble(2),
+                        sto_depo = dr.GetString(3),
+                        sto_fiyat_ismi = dr.GetString(4),
+                        sto_depomiktar = dr.GetDouble(5),
+                    });
+                }
             }
-            dr.Close();
+            finally
+            {
+                dr.Close();
+            }
             return grd;
         }
 
@@ -83,15 +94,21 @@ namespace Supply.FiyatGorHelpers
             List<mdlKStokDetay> popup = new List<mdlKStokDetay>();
             string PopupSorgusu = string.Format(ConfigurationManager.AppSettings["Popup Sorgusu"].ToString(), Temizle(sto_kod));
             SqlDataReader dr = SqlHelper.ExecuteReader(PopupSorgusu, System.Data.CommandType.Text, null);
-            while (dr.Read())
+            try
             {
-                popup.Add(new mdlKStokDetay()
+                while (dr.Read())
                 {
-                    sto_fiyat_ismi = dr.GetString(0),
-                    Fiyat = dr.GetDouble(1),
-                });
+                    popup.Add(new mdlKStokDetay()
+                    {
+                        sto_fiyat_ismi = dr.GetString(0),
+                        Fiyat = dr.GetDouble(1),
+                    });
+                }
             }
-            dr.Close();
+            finally
+            {
+                dr.Close();
+            }
             return popup;
         }
 
@@ -101,17 +118,23 @@ namespace Supply.FiyatGorHelpers
             String DepoSrgu = string.Format(ConfigurationManager.AppSettings["Stok Depo Kontrol Sorgusu"].ToString(), Temizle(sto_kod));
             SqlDataReader dr = SqlHelper.ExecuteReader(DepoSrgu, System.Data.CommandType.Text, null);
 
-            while (dr.Read())
+            try
             {
-                depo.Add(new mdlStokDepo()
+                while (dr.Read())
                 {
-                    sto_kod = dr.GetString(0),
-                    sto_isim = dr.GetString(1),
-                    sto_depo = dr.GetString(2),
-                    sto_miktar = dr.GetDouble(3)
-                });
+                    depo.Add(new mdlStokDepo()
+                    {
+                        sto_kod = dr.GetString(0),
+                        sto_isim = dr.GetString(1),
+                        sto_depo = dr.GetString(2),
+                        sto_miktar = dr.GetDouble(3)
+                    });
+                }
             }
-            dr.Close();
+            finally
+            {
+                dr.Close();
+            }
             return depo;
         }
     }
