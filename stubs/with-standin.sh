@@ -5,7 +5,7 @@ set -e
 cd "$(dirname "$0")/.."
 dotnet build FiyatGor.slnx
 dotnet build stubs/SqlServerStandIn
-dotnet stubs/SqlServerStandIn/bin/Debug/net10.0/SqlServerStandIn.dll 001_SupplyFiyatGorHelpers/schema.sql stubs/sample-data.sql &
+dotnet stubs/SqlServerStandIn/bin/Debug/net10.0/SqlServerStandIn.dll Supply.FiyatGorHelpers/schema.sql stubs/sample-data.sql &
 trap "kill $!" EXIT
 until (echo > /dev/tcp/127.0.0.1/1433) 2>/dev/null; do kill -0 $!; sleep 0.5; done
 "$@"
