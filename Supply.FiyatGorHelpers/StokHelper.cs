@@ -18,17 +18,17 @@ namespace Supply.FiyatGorHelpers
         {
             int Depo = Convert.ToInt32(ConfigurationManager.AppSettings["Depo"].ToString());
             mdlStok RdrStk = null;
-            String StkKntrlsrgu = string.Format(ConfigurationManager.AppSettings["Stok Kontrol Sorgusu"].ToString(), Temizle(sto_kod));
-            object eleman = SqlHelper.ExecuteScalar(StkKntrlsrgu, System.Data.CommandType.Text, null); //Sorguya StokKontrolSorgusu atandı.
+            String StokSorgusu = string.Format(ConfigurationManager.AppSettings["Stok Kontrol Sorgusu"].ToString(), Temizle(sto_kod));
+            object eleman = SqlHelper.ExecuteScalar(StokSorgusu, System.Data.CommandType.Text, null); //Sorguya StokKontrolSorgusu atandı.
             if (eleman == null)
             {
-                StkKntrlsrgu = string.Format(ConfigurationManager.AppSettings["Stok Bilgi Sorgusu"].ToString(), Depo, Temizle(sto_kod));
+                StokSorgusu = string.Format(ConfigurationManager.AppSettings["Stok Bilgi Sorgusu"].ToString(), Depo, Temizle(sto_kod));
             }
             else
             {
-                StkKntrlsrgu = string.Format(ConfigurationManager.AppSettings["Stok Bilgi Sorgusu"].ToString(), Depo, Temizle(eleman.ToString()));
+                StokSorgusu = string.Format(ConfigurationManager.AppSettings["Stok Bilgi Sorgusu"].ToString(), Depo, Temizle(eleman.ToString()));
             }
-            SqlDataReader dr = SqlHelper.ExecuteReader(StkKntrlsrgu, System.Data.CommandType.Text, null);
+            SqlDataReader dr = SqlHelper.ExecuteReader(StokSorgusu, System.Data.CommandType.Text, null);
             try
             {
                 if (dr.Read())
@@ -65,8 +65,8 @@ namespace Supply.FiyatGorHelpers
         public static List<mdlStokDetay> StokDetay(string sto_kod)
         {
             List<mdlStokDetay> grd = new List<mdlStokDetay>();
-            String GrdRdrk = string.Format(ConfigurationManager.AppSettings["Satış Fiyat Liste Sorgusu"].ToString(), Temizle(sto_kod));
-            SqlDataReader dr = SqlHelper.ExecuteReader(GrdRdrk, System.Data.CommandType.Text, null);
+            String FiyatListeSorgusu = string.Format(ConfigurationManager.AppSettings["Satış Fiyat Liste Sorgusu"].ToString(), Temizle(sto_kod));
+            SqlDataReader dr = SqlHelper.ExecuteReader(FiyatListeSorgusu, System.Data.CommandType.Text, null);
             try
             {
                 while (dr.Read())
